@@ -1,0 +1,8 @@
+public enum GameState {
+	menu,
+	game,
+	controllerMapperEditor,
+	controllerMappingAlert,
+	controllerMappingCheck,
+	controllerMapping
+}

@@ -1,0 +1,4 @@
+public enum OptionType {
+	toggle,
+	slider
+}

@@ -1,0 +1,6 @@
+public enum PickupType {
+	health,
+	speed,
+	ammo,
+	scale
+}

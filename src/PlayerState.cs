@@ -1,0 +1,9 @@
+/// <summary>
+/// Ids of the bits in a character's state BitField.
+/// </summary>
+public enum PlayerState {
+	running,
+	firing,
+	turning,
+	ragDoll
+}

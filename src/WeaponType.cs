@@ -1,0 +1,4 @@
+public enum WeaponType {
+	Default,
+	Chainsaw
+}
