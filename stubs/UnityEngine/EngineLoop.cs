@@ -32,13 +32,13 @@ namespace UnityEngine {
 		public static void Frame() {
 			Time.frameCount++;
 			Time.time = Time.frameCount * Time.deltaTime;
-			Simulate();
 			foreach(MonoBehaviour mb in Behaviours()) {
 				if(!mb.started && mb.enabled) {
 					mb.started = true;
 					Send(mb, "Start");
 				}
 			}
+			Simulate();
 			SendToAll("Update", true);
 			foreach(Coroutine co in coroutines.ToArray()) {
 				if(coroutines.Contains(co) && co.ready && !Step(co)) {
@@ -73,7 +73,10 @@ namespace UnityEngine {
 
 		static void Simulate() {
 			foreach(Rigidbody rb in Active<Rigidbody>()) {
-				if(!rb.isKinematic) {
+				if(rb.isKinematic) {
+					rb.velocity = Vector3.zero;
+				}
+				else {
 					if(rb.useGravity) {
 						rb.velocity += Physics.gravity * Time.deltaTime;
 					}
@@ -204,6 +207,8 @@ namespace UnityEngine {
 			Debug.messages.Clear();
 			Application.loadedLevelName = "";
 			Application.platform = RuntimePlatform.WindowsPlayer;
+			AudioListener.volume = 1;
+			Screen.SetResolution(1920, 1080, true);
 		}
 	}
 }
