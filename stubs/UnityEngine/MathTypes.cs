@@ -6,10 +6,7 @@ namespace UnityEngine {
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new(0, 0);
-		public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
-		public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-		public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-		public static bool operator ==(Vector2 a, Vector2 b) => ((Vector3)(a - b)).sqrMagnitude < 9.99999944E-11f;
+		public static bool operator ==(Vector2 a, Vector2 b) => ((Vector3)a - b).sqrMagnitude < 9.99999944E-11f;
 		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
 		public override int GetHashCode() => HashCode.Combine(x, y);
@@ -20,11 +17,8 @@ namespace UnityEngine {
 		public static Vector3 zero => new(0, 0, 0);
 		public static Vector3 one => new(1, 1, 1);
 		public static Vector3 up => new(0, 1, 0);
-		public static Vector3 down => new(0, -1, 0);
 		public static Vector3 forward => new(0, 0, 1);
-		public static Vector3 back => new(0, 0, -1);
 		public static Vector3 right => new(1, 0, 0);
-		public static Vector3 left => new(-1, 0, 0);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => MathF.Sqrt(sqrMagnitude);
 		public Vector3 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
@@ -124,7 +118,6 @@ namespace UnityEngine {
 		public static Color cyan => new(0, 1, 1);
 		public static Color magenta => new(1, 0, 1);
 		public static Color gray => new(0.5f, 0.5f, 0.5f);
-		public static Color clear => new(0, 0, 0, 0);
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 		public static bool operator !=(Color x, Color y) => !(x == y);
 		public override bool Equals(object o) => o is Color c && this == c;
@@ -141,10 +134,10 @@ namespace UnityEngine {
 	public struct Rect {
 		float mX, mY, mW, mH;
 		public Rect(float x, float y, float width, float height) { mX = x; mY = y; mW = width; mH = height; }
-		public float x { get => mX; set => mX = value; }
-		public float y { get => mY; set => mY = value; }
-		public float width { get => mW; set => mW = value; }
-		public float height { get => mH; set => mH = value; }
+		public float x => mX;
+		public float y => mY;
+		public float width => mW;
+		public float height => mH;
 		public override string ToString() => FormattableString.Invariant($"(x:{mX:F2}, y:{mY:F2}, width:{mW:F2}, height:{mH:F2})");
 	}
 	public static class Mathf {
@@ -156,7 +149,6 @@ namespace UnityEngine {
 		public static int Abs(int i) => Math.Abs(i);
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
@@ -164,12 +156,6 @@ namespace UnityEngine {
 		public static float MoveTowards(float current, float target, float maxDelta) => MathF.Abs(target - current) <= maxDelta ? target : current + MathF.Sign(target - current) * maxDelta;
 		public static int FloorToInt(float f) => (int)MathF.Floor(f);
 		public static int RoundToInt(float f) => (int)MathF.Round(f);
-		public static float Sqrt(float f) => MathF.Sqrt(f);
-		public static float Sin(float f) => MathF.Sin(f);
-		public static float Cos(float f) => MathF.Cos(f);
 		public static float Tan(float f) => MathF.Tan(f);
-		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-		public static float Acos(float f) => MathF.Acos(f);
-		public static bool Approximately(float a, float b) => MathF.Abs(b - a) < MathF.Max(1E-06f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), float.Epsilon * 8);
 	}
 }

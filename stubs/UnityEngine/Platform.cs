@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 
 namespace UnityEngine {
 	public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, Android = 11 }
-	public enum ThreadPriority { Low, BelowNormal, Normal, High }
+	public enum ThreadPriority { Low = 0, Normal = 2, High = 4 }
 	public enum KeyCode { None = 0, Menu = 319, Joystick1Button0 = 350, Joystick4Button19 = 429 }
 
 	public static class Application {

@@ -4,8 +4,8 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureWrapMode { Repeat }
 
 	public class DrawCall {
 		public string call;
