@@ -88,18 +88,6 @@ namespace UnityEngine {
 			Vector3 u = new(q.x, q.y, q.z), t = 2 * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-		public Vector3 eulerAngles {
-			get {
-				Quaternion q = Norm(this);
-				float sx = Mathf.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1), ey, ez = 0;
-				if (MathF.Abs(sx) < 0.999999f) {
-					ey = MathF.Atan2(2 * (q.x * q.z + q.w * q.y), 1 - 2 * (q.x * q.x + q.y * q.y));
-					ez = MathF.Atan2(2 * (q.x * q.y + q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z));
-				} else ey = MathF.Atan2(2 * (q.w * q.y - q.x * q.z), 1 - 2 * (q.y * q.y + q.z * q.z));
-				return new(Wrap(MathF.Asin(sx)), Wrap(ey), Wrap(ez));
-			}
-		}
-		static float Wrap(float r) { float a = r * Mathf.Rad2Deg % 360; return a < 0 ? a + 360 : a; }
 		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
 		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 		public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;

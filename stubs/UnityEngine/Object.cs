@@ -215,7 +215,7 @@ namespace UnityEngine {
 
 		internal GameObject root { get { return transform.parent == null ? this : transform.parent.gameObject.root; } }
 		internal bool inScene { get { return !destroyed && !root.prefab; } }
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		internal bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public T GetComponent<T>() {
 			foreach(Component c in components) {
@@ -227,21 +227,7 @@ namespace UnityEngine {
 		}
 
 		public Component GetComponentInChildren(Type type) {
-			if(!activeInHierarchy) {
-				return null;
-			}
-			foreach(Component c in components) {
-				if(type.IsInstanceOfType(c) && !c.destroyed) {
-					return c;
-				}
-			}
-			foreach(Transform child in transform.children) {
-				Component found = child.gameObject.GetComponentInChildren(type);
-				if(found != null) {
-					return found;
-				}
-			}
-			return null;
+			return Array.Find(GetComponentsInChildren<Component>(), c => type.IsInstanceOfType(c));
 		}
 
 		public T[] GetComponentsInChildren<T>() {

@@ -26,11 +26,10 @@ namespace UnityEngine {
 	public class Collider : Component {
 		public bool enabled = true;
 		public bool isTrigger;
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal Vector3 min { get { return transform.TransformPoint(center) - halfSize; } }
-		internal Vector3 max { get { return transform.TransformPoint(center) + halfSize; } }
+		internal Vector3 min { get { return transform.position - halfSize; } }
+		internal Vector3 max { get { return transform.position + halfSize; } }
 		Vector3 halfSize {
 			get {
 				Vector3 s = Vector3.Scale(size, transform.lossyScale) * 0.5f;
