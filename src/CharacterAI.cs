@@ -140,7 +140,7 @@ public class CharacterAI {
                                 // Back-dates the navigation timer so navigating lasts only about
                                 // 0.5 s before the next attack check, instead of the full
                                 // maxNavigatingTime.
-                                stateStartTime = Time.time + maxNavigatingTime - 0.5f;
+                                stateStartTime = Time.time - maxNavigatingTime + 0.5f;
                                 Navigate();
                                 break;
                             }

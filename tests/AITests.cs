@@ -96,5 +96,10 @@ public class AITests : SceneTest {
 		EngineLoop.Frame();
 		Assert.Equal(AiState.navigating, ai.state);
 		Assert.False(a.GetCharacterState(PlayerState.firing));
+		float blocked = Time.time;
+		while(ai.state == AiState.navigating && Time.time < blocked + 10) {
+			EngineLoop.Frame();
+		}
+		Assert.InRange(Time.time - blocked, 0.45f, 0.55f);
 	}
 }
