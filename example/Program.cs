@@ -128,7 +128,7 @@ public static class Program {
 			}
 			Console.WriteLine("   balls in play: " + Object.FindObjectsOfType(typeof(BallExploder)).Length
 				+ "   rockets flying: " + Object.FindObjectsOfType(typeof(HomingRocket)).Length
-				+ "   pickups:" + string.Concat(pickups.ConvertAll(p => " " + (PickupType)pickups.IndexOf(p) + (p == null ? " used," : p.IsTriggered() ? " held by " + p.GetTargetCharacter().characterName + "," : " lying,"))));
+				+ "   pickups:" + string.Concat(pickups.ConvertAll(p => " " + p.type + (p == null ? " used," : p.IsTriggered() ? " held by " + p.GetTargetCharacter().characterName + "," : " lying,"))));
 		}
 
 		Console.WriteLine("-- the console menu appears, then the console quits the game");

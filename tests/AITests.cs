@@ -24,7 +24,7 @@ public class AITests : SceneTest {
 		return c;
 	}
 
-	static NavPoint Point(float x, float z) {
+	public static NavPoint Point(float x, float z) {
 		Transform t = new GameObject().transform;
 		t.position = new Vector3(x, 0, z);
 		return new NavPoint { trans = t, connections = new Transform[0] };

@@ -3,9 +3,7 @@ using Xunit;
 
 public class NavNetworkTests : SceneTest {
 	static NavPoint Point(float x) {
-		Transform t = new GameObject().transform;
-		t.position = new Vector3(x, 0, 0);
-		return new NavPoint { trans = t, connections = new Transform[0] };
+		return AITests.Point(x, 0);
 	}
 
 	[Fact]

@@ -231,23 +231,7 @@ namespace UnityEngine {
 		}
 
 		public T[] GetComponentsInChildren<T>() {
-			List<T> found = new List<T>();
-			CollectInChildren(found);
-			return found.ToArray();
-		}
-
-		void CollectInChildren<T>(List<T> found) {
-			if(!activeInHierarchy) {
-				return;
-			}
-			foreach(Component c in components) {
-				if(c is T && !c.destroyed) {
-					found.Add((T)(object)c);
-				}
-			}
-			foreach(Transform child in transform.children) {
-				child.gameObject.CollectInChildren(found);
-			}
+			return GetAll<T>(false).ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component {
@@ -279,16 +263,20 @@ namespace UnityEngine {
 			}
 		}
 
-		// Every component of this object and its children, active or not.
-		internal List<T> GetAll<T>() {
+		// The components of this object and its children: with all, active or not; else only the live
+		// ones on active objects.
+		internal List<T> GetAll<T>(bool all = true) {
 			List<T> found = new List<T>();
+			if(!all && !activeInHierarchy) {
+				return found;
+			}
 			foreach(Component c in components) {
-				if(c is T) {
+				if(c is T && (all || !c.destroyed)) {
 					found.Add((T)(object)c);
 				}
 			}
 			foreach(Transform child in transform.children) {
-				found.AddRange(child.gameObject.GetAll<T>());
+				found.AddRange(child.gameObject.GetAll<T>(all));
 			}
 			return found;
 		}

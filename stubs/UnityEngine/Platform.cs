@@ -81,15 +81,10 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static int currentSeed = Environment.TickCount;
-		static System.Random rng = new System.Random(currentSeed);
+		static System.Random rng = new System.Random();
 
 		public static int seed {
-			get { return currentSeed; }
-			set {
-				currentSeed = value;
-				rng = new System.Random(value);
-			}
+			set { rng = new System.Random(value); }
 		}
 
 		public static float value { get { return (float)rng.NextDouble(); } }
