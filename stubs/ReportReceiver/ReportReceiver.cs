@@ -12,6 +12,7 @@ public class ReportReceiver : IDisposable {
 	readonly HttpListener listener = new HttpListener();
 	readonly List<string> received = new List<string>();
 	public readonly string url;
+	volatile bool closed;
 
 	public ReportReceiver() {
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -23,21 +24,20 @@ public class ReportReceiver : IDisposable {
 		new Thread(Serve) { IsBackground = true }.Start();
 	}
 
+	// Ends quietly once Dispose has closed the listener, even mid-request.
 	void Serve() {
-		while(listener.IsListening) {
-			HttpListenerContext context;
-			try {
-				context = listener.GetContext();
+		try {
+			while(true) {
+				HttpListenerContext context = listener.GetContext();
+				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				lock(received) {
+					received.Add(HttpUtility.ParseQueryString(body)["data"]);
+					Monitor.PulseAll(received);
+				}
+				context.Response.Close();
 			}
-			catch(HttpListenerException) {
-				return;
-			}
-			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-			lock(received) {
-				received.Add(HttpUtility.ParseQueryString(body)["data"]);
-				Monitor.PulseAll(received);
-			}
-			context.Response.Close();
+		}
+		catch(Exception) when(closed) {
 		}
 	}
 
@@ -53,6 +53,7 @@ public class ReportReceiver : IDisposable {
 	}
 
 	public void Dispose() {
+		closed = true;
 		listener.Close();
 	}
 }
