@@ -66,7 +66,7 @@ public class AINavNetwork : MonoBehaviour {
 		int randomConnectionId = Random.Range(0, navPoint.connections.Length);
 
 		foreach(NavPoint np in navPoints) {
-			if(np.trans.position == navPoint.connections[randomConnectionId].position) {
+			if(np.trans != null && np.trans.position == navPoint.connections[randomConnectionId].position) {
 				return np;
 			}
 		}
@@ -76,15 +76,15 @@ public class AINavNetwork : MonoBehaviour {
 
 
 	/// <summary>
-	/// Returns the next array index, clamped to 1 through Length-2: the last point maps to the one
-	/// before it and index 0 maps to 1. A point not in the array is returned unchanged.
+	/// Returns the point at the next array index; the last point maps to the one before it. A point
+	/// not in the array is returned unchanged.
 	/// </summary>
 	public NavPoint GetNextConnection(NavPoint navPoint) {
 		for(int i=0; i<navPoints.Length; ++i) {
 			if(navPoints[i] == navPoint) {
-				int nextPoint = i;
+				int nextPoint = i+1;
 
-				if(nextPoint == (navPoints.Length-1)) {
+				if(nextPoint == navPoints.Length) {
 					nextPoint = i-1;
 				}
 

@@ -216,8 +216,9 @@ public class AnalyticsManager : Manager {
 	
 		sending = false;
 
-		// Clears the marker EndLevelAnalytics checks, once the request has finished.
-		currentGameAnalytics.startTime = 0;
+		// Clears the marker EndLevelAnalytics checks, once the level's report has been sent.
+		if(report.type == "GamePlayInfo")
+			currentGameAnalytics.startTime = 0;
 	}
 
 	void SendReportImmediate(AnalyticsReport report) {

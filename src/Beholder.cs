@@ -108,6 +108,9 @@ public class Beholder : MonoBehaviour {
 		// LateUpdate uses character, which Update sets, so both rely on the AI lookup in Update
 		// having succeeded. A living boss is pinned at minHeight as kinematic; once dead it falls
 		// under gravity.
+		if(character == null) {
+			return;
+		}
 		if(character.framePos.y < minHeight && character.health > 0) {
 			character.framePos.y = minHeight;
 			transform.position = new Vector3(transform.position.x, minHeight, transform.position.z);

@@ -95,7 +95,7 @@ public class Clump : MonoBehaviour {
                     // Tilts to the ground normal only on slopes under maxAlignAngle; steeper hits
                     // keep the clump's up.
                     if (alignToGround && Vector3.Angle(hit.normal, transform.up) < maxAlignAngle) {
-                        obj.transform.up = hit.normal;
+                        obj.transform.rotation = Quaternion.FromToRotation(obj.transform.up, hit.normal) * obj.transform.rotation;
                     }
                 } else if (deleteNonGrounded) {
                     // Destroy is deferred and only valid in play mode; in the editor objects must

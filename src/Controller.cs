@@ -363,9 +363,9 @@ public class Controller {
             if (Input.GetKey(dpadDownKeyCode))
                 dpad.y = 1f;
             if (Input.GetKey(dpadLeftKeyCode))
-                dpad.x = 1f;
-            if (Input.GetKey(dpadRightKeyCode))
                 dpad.x = -1f;
+            if (Input.GetKey(dpadRightKeyCode))
+                dpad.x = 1f;
         }
         if (invertDpadX)
             dpad.x *= -1;

@@ -39,7 +39,7 @@ public class ControllerAlert : MonoBehaviour {
             gameObject.SetActive(false);
             if (Managers.menuManager != null && lastGameState == GameState.menu)
                 Managers.menuManager.Init();
-            
+            return;
         }
 
 

@@ -19,9 +19,8 @@ public class ParticleAutoDestruct : MonoBehaviour {
 		{
 			Destroy(gameObject);
 		}
-		// disableColliderTime is an offset from spawn; at the default -1 the collider is switched
-		// off from the first frame after Start.
-		if(spawnTime != -1 && collider != null && Time.time > spawnTime + disableColliderTime)
+		// disableColliderTime is an offset from spawn; the default -1 leaves the collider on.
+		if(disableColliderTime != -1 && collider != null && Time.time > spawnTime + disableColliderTime)
 		{
 			collider.enabled = false;
 		}

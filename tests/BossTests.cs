@@ -52,6 +52,9 @@ public class BossTests : SceneTest {
 		bc.DoDamage(1000, null, true);
 		EngineLoop.Run(0.5f);
 		Assert.True(boss.transform.position.y < -1 && !rb.isKinematic);
+		Managers.gameTypeController.state = GameTypeState.none;
+		Make<Beholder>();
+		EngineLoop.Frame();
 		Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception"));
 	}
 }

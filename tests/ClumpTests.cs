@@ -33,6 +33,7 @@ public class ClumpTests : SceneTest {
 			Assert.InRange(t.localScale.x, 1, 2);
 			Assert.Equal(t.localScale.x, t.localScale.z);
 		}
+		Assert.Contains(objs, t => Quaternion.Angle(Quaternion.identity, t.rotation) > 5);
 		Assert.Equal(objs.Select(t => t.position).ToList(), Objs(k).Select(t => t.position));
 
 		k.transform.rotation = Quaternion.Euler(30, 0, 0);

@@ -25,6 +25,7 @@ public class ControllerTests : SceneTest {
 			+ "{'name':'O Button','buttonIds':[0],'axisIds':[{'id':9}]},{'name':'A Button','buttonIds':[1]},"
 			+ "{'name':'Left Stick X','axisIds':[{'id':1}]},{'name':'Left Stick Y','axisIds':[{'id':2,'inverted':true}]},"
 			+ "{'name':'Right Stick X','axisIds':[{'id':4}]},{'name':'DpadUp Button','buttonIds':[10]},"
+			+ "{'name':'DpadLeft Button','buttonIds':[11]},"
 			+ "{'name':'Menu Button','buttonIds':[7]},{'name':'U Button','buttonIds':[3]},{'name':'Y Button','buttonIds':[4]}]}"));
 		EngineLoop.Frame();
 		Key(1, 2, true);
@@ -50,14 +51,14 @@ public class ControllerTests : SceneTest {
 		Assert.False(c.fire);
 		Assert.Same(c, Managers.playerManager.players[0].GetController());
 		Assert.Equal(0.5f, c.stick1.x);
-		foreach(int b in new[] { 1, 3, 4, 7, 10 }) {
+		foreach(int b in new[] { 1, 3, 4, 7, 10, 11 }) {
 			Key(0, b, true);
 		}
 		Input.SetAxis("Joy1 Axis 4", -0.3f);
 		EngineLoop.Frame();
 		Assert.True(c.jump && c.menu && c.ouya_U && c.ouya_Y);
 		Assert.Equal(-0.3f, c.stick2.x);
-		Assert.Equal(new Vector2(0, -1), c.dpad);
+		Assert.Equal(new Vector2(-1, -1), c.dpad);
 		EngineLoop.Frame();
 		Assert.False(c.menu);
 		Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception"));

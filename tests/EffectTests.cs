@@ -9,10 +9,15 @@ public class EffectTests : SceneTest {
 			d.gameObject.AddComponent<Collider>();
 			d.gameObject.AddComponent<ParticleSystem>().startLifetime = 0.2f;
 		});
+		ParticleAutoDestruct keep = Make<ParticleAutoDestruct>(d => {
+			d.gameObject.AddComponent<Collider>();
+			d.gameObject.AddComponent<ParticleSystem>();
+		});
 		ParticleAutoDestruct bare = Make<ParticleAutoDestruct>();
 		p.particleSystem.Play();
+		keep.particleSystem.Play();
 		EngineLoop.Run(0.1f);
-		Assert.True(p.collider.enabled);
+		Assert.True(p.collider.enabled && keep.collider.enabled);
 		Assert.False(bare.enabled);
 		EngineLoop.Run(0.2f);
 		Assert.False(p.collider.enabled);

@@ -18,6 +18,7 @@ public class NavNetworkTests : SceneTest {
 		Assert.Same(p4, nav.GetRandomConnection(p3));
 		Assert.Null(nav.GetRandomConnection(p0));
 		Assert.Same(p1, nav.GetNextConnection(p0));
+		Assert.Same(p3, nav.GetNextConnection(p1));
 		Assert.Same(p4, nav.GetNextConnection(noTrans));
 		NavPoint other = Point(9);
 		Assert.Same(other, nav.GetNextConnection(other));
