@@ -32,9 +32,6 @@ public class Clump : MonoBehaviour {
 
     public bool autoUpdate = true;
 
-    public Clump() {
-    }
-
     public void CreateObjs() {
         if (objLibrary == null)
             return;
@@ -84,7 +81,6 @@ public class Clump : MonoBehaviour {
                                                        
             if (useGroundLayers) {
                 RaycastHit hit;
-                hit = new RaycastHit();
                 // Casts down from projectionHeight above the spot so ground above the clump origin
                 // is still found.
                 if (Physics.Raycast(new Ray {
