@@ -127,7 +127,7 @@ public class CharacterAI {
 
                             // line of sight? ignore hits with Scenery
 							if (!Physics.Linecast(character.framePos + character.transform.up * 0.5f,
-                                             attackTarget.transform.position + attackTarget.transform.up * 0.5f, (int)sceneryLayer)) {
+                                             attackTarget.transform.position + attackTarget.transform.up * 0.5f, sceneryLayer)) {
                                 // shoot
                                 character.SetCharacterState(PlayerState.firing, false);
                                 // Firing start time is kept while firing continues, so it resets
