@@ -225,8 +225,8 @@ public class Controller {
         }
 
         if (axisList != null) {
-            foreach (ControllerMapper.JsonExportAxis i in axisIds) {
-                axisList.Add("Joy" + (controllerId + 1) + " Axis " + i.id);
+            foreach (ControllerMapper.JsonExportAxis axis in axisIds) {
+                axisList.Add("Joy" + (controllerId + 1) + " Axis " + axis.id);
             }
         }
     }

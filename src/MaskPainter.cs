@@ -46,10 +46,10 @@ public class MaskPainter : MonoBehaviour {
 	{
 		if(undos == null)
 			return;
-		foreach(MaskPainterUndo tex in undos)
+		foreach(MaskPainterUndo undo in undos)
 		{
-			DestroyImmediate(tex.undoTex);
-			tex.undoTex = null;
+			DestroyImmediate(undo.undoTex);
+			undo.undoTex = null;
 		}
 	}
 	
